@@ -307,10 +307,13 @@ public class C_Cars : MonoBehaviour {
     }
 
     /// <summary>
-    /// Sends every car on the road back to the pool so a later level starts with all cars free.
+    /// Stops releasing cars and the timer, and sends every car on the road back to the pool so a
+    /// later level starts with all cars free.
     /// </summary>
     public void f_GoMenu() //перед входом в меню чистим машины на карте
     {
+        StopCoroutine("TrainPull");
+        StopCoroutine("f_TimeLeft");
         f_ClearBusyCar(ref ml_carsBusyForward);
         f_ClearBusyCar(ref ml_carsBusyBack);
     }

@@ -38,12 +38,13 @@ public class C_Locations : MonoBehaviour {
     }
 	
 	/// <summary>
-	/// Stops trains and hides every map; the bump of m_nextlevel makes trains still moving clear
+	/// Stops trains and cars and hides every map; the bump of m_nextlevel makes trains still moving clear
 	/// themselves.
 	/// </summary>
 	public void f_NewLoca()
     {
         StopCoroutine("TrainPull");
+        mc_cars.f_GoMenu();
         f_DisableLoca();
         m_nextlevel++;
     }
