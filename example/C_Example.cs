@@ -232,7 +232,7 @@ public class C_Example
 	/// </summary>
 	public string f_Screen()
 	{
-		string _screen = mc_menu.m_isMenu ? "MENU" : "LEVEL " + (mc_locations.m_indexLoca + 1);
+		string _screen = mc_menu.m_isMenu ? "MENU | camera x " + mc_menu.m_camera.transform.position.x.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) : "LEVEL " + (mc_locations.m_indexLoca + 1);
 		if (mc_menu.m_cameraNumber.gameObject.activeSelf)
 			_screen += " | cars left " + f_Digits(mc_cars.ml_NumberCar) + " | time left " + f_Digits(mc_cars.ml_Time);
 		if (mc_cars.mh_win.activeSelf) _screen += " | WIN";

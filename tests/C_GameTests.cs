@@ -57,7 +57,7 @@ public class C_GameTests
 	public void f_StartShowsMenuWithMap2AndStartsAds()
 	{
 		C_Example _game = f_Start();
-		Assert.Equal("MENU | barriers close close | icons open locked locked | sound on", _game.f_Screen());
+		Assert.Equal("MENU | camera x 0.00 | barriers close close | icons open locked locked | sound on", _game.f_Screen());
 		Assert.Contains("analytics: screen main", m_out.ToString());
 		Assert.Contains("sound play menu music", m_out.ToString());
 		Assert.True(_game.mc_locations.ml_loca[2].gameObject.activeSelf);
@@ -167,7 +167,7 @@ public class C_GameTests
 		Assert.Contains("cars left 0", _game.f_Screen());
 		Assert.Equal(1, PlayerPrefs.GetInt("level"));
 		Assert.Contains("sound play win", m_out.ToString());
-		Assert.StartsWith("MENU | barriers close close | icons open open locked", _game.f_Command("wait 3"));
+		Assert.StartsWith("MENU | camera x 0.00 | barriers close close | icons open open locked", _game.f_Command("wait 3"));
 	}
 
 	[Fact]
