@@ -56,7 +56,6 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static void Log(object _message) { Console.WriteLine(_message); }
 		public static void LogWarning(object _message) { Console.WriteLine("warning: " + _message); }
 	}
 
