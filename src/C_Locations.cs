@@ -38,8 +38,8 @@ public class C_Locations : MonoBehaviour {
     }
 	
 	/// <summary>
-	/// Stops trains and cars and hides every map; the bump of m_nextlevel makes trains still moving clear
-	/// themselves.
+	/// Stops trains and cars and hides every map; the bump of m_nextlevel makes trains still moving
+	/// clear themselves.
 	/// </summary>
 	public void f_NewLoca()
     {
