@@ -275,6 +275,7 @@ public class AdmobManager : MonoBehaviour {
 			print(GetType().ToString() + " - OnReceiveAd() Fired.");
 		}
 		isBannerReady = true;
+		isBannerLoading = false;
 		
 		if (showIfBannerReady) {
 			ShowBanner();

@@ -98,10 +98,12 @@ public class C_Car : C_Object
 
 	/// <summary>
 	/// Parks the car 200 units up instead of deactivating it; C_CarBox treats y above 100 as out of
-	/// play.
+	/// play. A crash still running is ended too, so that it cannot hand the car back or lose the
+	/// level a second time.
 	/// </summary>
 	public void f_GoMenu()
 	{
+		StopCoroutine("f_HitCar");
 		m_isMoving = false;
 		m_isHit = false;
 		m_forward.position = new Vector3(m_forward.position.x, m_forward.position.y+200, m_forward.position.z);

@@ -59,20 +59,20 @@ public class C_Cars : MonoBehaviour {
     }
 
     /// <summary>
-    /// Resets the goal counter and refills ml_cars from the whole pool, then f_GoMenu returns any
-    /// cars still on the road; the lists must be emptied here or cars would appear twice.
+    /// Resets the goal counter, lets f_GoMenu empty the lanes, then refills ml_cars from the whole
+    /// pool, so that every car is in it once.
     /// </summary>
     public void f_PullStart(int _countCarMax, int _timeMax) //выпуск машин
     {
         m_countCurOK = 0;
         m_countCarMax = _countCarMax;
         m_timeLeft = _timeMax;
+        f_GoMenu();
         ml_cars.Clear();
         for (int i = 0; i < ml_carsList.Count; i++)
         {
             ml_cars.Add(ml_carsList[i]);
         }
-        f_GoMenu();
         StartCoroutine("TrainPull");
         // Timer digits are blanked first; a zero time limit means no countdown runs and the blanks
         // stay.
@@ -122,7 +122,7 @@ public class C_Cars : MonoBehaviour {
         else
             ml_NumberCar[1].sprite = ml_number[N1];
         //для проигрыша
-        if (_carhit && !mh_win.activeSelf)
+        if (_carhit && !mh_win.activeSelf && !mh_lose.activeSelf)
         {
             StopCoroutine("TrainPull");
             StopCoroutine("f_TimeLeft");
@@ -131,7 +131,7 @@ public class C_Cars : MonoBehaviour {
             Invoke("f_CloseWin", 3);
         }
         //для выигрыша
-        if (m_countCurOK == m_countCarMax && !mh_lose.activeSelf)
+        if (m_countCurOK == m_countCarMax && !mh_lose.activeSelf && !mh_win.activeSelf)
         {
             // Only beating the highest unlocked level unlocks the next one; replaying an older
             // level leaves progress unchanged.

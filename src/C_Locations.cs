@@ -66,8 +66,8 @@ public class C_Locations : MonoBehaviour {
             m_ray = ml_loca[m_indexLoca].m_camera.ScreenPointToRay(Input.mousePosition);
             if (Physics.Raycast(m_ray, out m_hit, 300f))
             {
-                // The first tap hitting anything on a new map is swallowed, so the tap that chose
-                // the level cannot also toggle a barrier.
+                // Only a tap in the frame that chose the level is swallowed (the flag is cleared at
+                // the end of each Update), so that tap cannot also toggle a barrier.
                 if (m_firstClick) m_firstClick = false;
                 else if (m_hit.collider.CompareTag("pereclad"))
                 {
@@ -79,6 +79,7 @@ public class C_Locations : MonoBehaviour {
                 }
             }
         }
+        m_firstClick = false;
     }
 
     /// <summary>

@@ -110,8 +110,8 @@ public class C_Sound : MonoBehaviour {
     }
 
     /// <summary>
-    /// When sound is off, sources are neither played nor tracked, and f_Stop also does nothing, so
-    /// such a source may stay in ml_Audio.
+    /// When sound is off, sources are neither played nor tracked; f_Stop then only stops tracking
+    /// the source.
     /// </summary>
     public void f_Play(AudioSource _audio)
     {
@@ -133,9 +133,9 @@ public class C_Sound : MonoBehaviour {
 
     public void f_Stop(AudioSource _audio)
     {
+        ml_Audio.Remove(_audio);
         if (m_SoundEnable)
         {
-            ml_Audio.Remove(_audio);
             _audio.Stop();
         }
     }

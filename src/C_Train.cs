@@ -46,6 +46,7 @@ public class C_Train : C_Object {
             else if (m_nextlevel != m_locations.m_nextlevel) //если меняется уровень
             {
                 m_forward.position = m_posEnd;
+                m_locations.mc_sound.f_Stop(mh_audio);
                 f_OnBecameInvisible();
             }
         }

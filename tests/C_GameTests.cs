@@ -34,13 +34,12 @@ public class C_GameTests
 	}
 
 	/// <summary>
-	/// Takes the track off the map's free list, so that no train comes, and opens both barriers
-	/// (the first tap on a new map is swallowed).
+	/// Takes the track off the map's free list, so that no train comes, and opens both barriers.
 	/// </summary>
 	static void f_NoTrainsOpen(C_Example _game)
 	{
 		_game.mc_locations.f_GetLocaAction().ml_pointStart.Clear();
-		foreach (string _tap in new[] { c_tapBarrier1, c_tapBarrier1, c_tapBarrier2 }) _game.f_Command(_tap);
+		foreach (string _tap in new[] { c_tapBarrier1, c_tapBarrier2 }) _game.f_Command(_tap);
 	}
 
 	/// <summary>
@@ -51,7 +50,7 @@ public class C_GameTests
 		return ((List<C_Car>)typeof(C_Cars).GetField(_list, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_game.mc_cars)).ToArray();
 	}
 
-	int f_Count(string _line) { return m_out.ToString().Split(_line).Length - 1; }
+	int f_Count(string _line, int _from = 0) { return m_out.ToString().Substring(_from).Split(_line).Length - 1; }
 
 	[Fact]
 	public void f_StartShowsMenuWithMap2AndStartsAds()
@@ -82,8 +81,12 @@ public class C_GameTests
 	public void f_MenuButtons()
 	{
 		C_Example _game = f_Start();
+		Assert.True(f_Until(_game, () => _game.mc_locations.ml_train.Count < 2, 20));
 		Assert.EndsWith("sound off", _game.f_Command("tap 112 48"));
+		Assert.True(f_Until(_game, () => _game.mc_locations.ml_train.Count == 2, 20));
+		int _from = m_out.ToString().Length;
 		Assert.EndsWith("sound on", _game.f_Command("tap 112 48"));
+		Assert.DoesNotContain("sound play train", m_out.ToString().Substring(_from));
 		_game.f_Command("tap 400 48");
 		_game.f_Command("tap 688 48");
 		Assert.Contains("open market://details?id=com.example.app\n", m_out.ToString().Replace("\r", ""));
@@ -121,7 +124,6 @@ public class C_GameTests
 		C_Example _game = f_Start();
 		_game.f_Command(c_tapIcon1);
 		_game.mc_cars.StopCoroutine("TrainPull");
-		Assert.Contains("barriers close close", _game.f_Command(c_tapBarrier1));
 		Assert.Contains("barriers moveUp close", _game.f_Command(c_tapBarrier1));
 		Assert.Contains("barriers open close", _game.f_Command("wait 2"));
 		_game.f_Command(c_tapBarrier1);
@@ -151,6 +153,12 @@ public class C_GameTests
 		string _printed = m_out.ToString().Substring(_run);
 		Assert.True(_printed.IndexOf("sound play bell") < _printed.LastIndexOf("sound stop bell"));
 		Assert.True(_printed.LastIndexOf("sound play bell") < _printed.LastIndexOf("sound stop bell"));
+
+		Assert.True(f_Until(_game, () => _game.mc_locations.ml_train.Count == 1, 20));
+		_run = m_out.ToString().Length;
+		_game.f_Command(c_tapIcon1);
+		Assert.Contains("sound stop train", m_out.ToString().Substring(_run));
+		Assert.Equal(2, _game.mc_locations.ml_train.Count);
 	}
 
 	[Fact]
@@ -165,9 +173,13 @@ public class C_GameTests
 		f_NoTrainsOpen(_game);
 		Assert.True(f_Until(_game, () => _game.f_Screen().Contains("WIN"), 20));
 		Assert.Contains("cars left 0", _game.f_Screen());
+		_game.mc_cars.DisplayCountCar(true);
 		Assert.Equal(1, PlayerPrefs.GetInt("level"));
 		Assert.Contains("sound play win", m_out.ToString());
 		Assert.StartsWith("MENU | camera x 0.00 | barriers close close | icons open open locked", _game.f_Command("wait 3"));
+		_game.f_Wait(4);
+		Assert.Equal(1, f_Count("sound play win"));
+		Assert.Equal(1, f_Count("ad: show interstitial"));
 	}
 
 	[Fact]
@@ -175,11 +187,21 @@ public class C_GameTests
 	{
 		C_Example _game = f_Start(5, 1);
 		_game.f_Command(c_tapIcon2);
-		foreach (string _tap in new[] { c_tapBarrier1, c_tapBarrier1, c_tapBarrier2 }) _game.f_Command(_tap);
+		foreach (string _tap in new[] { c_tapBarrier1, c_tapBarrier2 }) _game.f_Command(_tap);
 		Assert.True(f_Until(_game, () => _game.f_Screen().Contains("LOSE"), 25));
 		Assert.Contains("sound play crash", m_out.ToString());
 		Assert.Contains("sound play lose", m_out.ToString());
 		Assert.StartsWith("MENU", _game.f_Command("wait 3"));
+
+		int _from = m_out.ToString().Length;
+		_game = f_Start(5, 1);
+		_game.f_Command(c_tapIcon2);
+		foreach (string _tap in new[] { c_tapBarrier1, c_tapBarrier2 }) _game.f_Command(_tap);
+		Assert.True(f_Until(_game, () => f_Count("sound play crash", _from) == 1, 25));
+		Assert.StartsWith("MENU", _game.f_Command("back"));
+		_game.f_Wait(5);
+		Assert.Equal(0, f_Count("sound play lose", _from));
+		Assert.Equal(1, f_Count("ad: show interstitial", _from));
 	}
 
 	[Fact]
@@ -191,6 +213,10 @@ public class C_GameTests
 		Assert.Contains("time left 19", _game.f_Command("wait 10"));
 		Assert.Contains("time left 0 | barriers", _game.f_Command("wait 19"));
 		Assert.Contains("LOSE", _game.f_Command("wait 1"));
+		_game.mc_cars.DisplayCountCar(true);
+		_game.f_Wait(6);
+		Assert.Equal(1, f_Count("sound play lose"));
+		Assert.Equal(1, f_Count("ad: show interstitial"));
 	}
 
 	[Fact]
@@ -205,6 +231,11 @@ public class C_GameTests
 		Assert.True(_ads.isInterstitialVisible && _ads.isBannerVisible);
 		_ads.HideBanner();
 		Assert.False(_ads.isBannerVisible);
+		_ads.DestroyBanner();
+		_ads.LoadBanner(true);
+		_game.f_Wait(0.1f);
+		Assert.Equal(2, f_Count("ad: load banner"));
+		Assert.True(_ads.isBannerVisible);
 		_game.f_Wait(0.1f);
 		Assert.True(_ads.isInterstitialReady);
 
