@@ -308,12 +308,16 @@ public class C_Cars : MonoBehaviour {
 
     /// <summary>
     /// Stops releasing cars and the timer, and sends every car on the road back to the pool so a
-    /// later level starts with all cars free.
+    /// later level starts with all cars free; a win or lose screen still shown is closed without
+    /// its own later return to the menu.
     /// </summary>
     public void f_GoMenu() //перед входом в меню чистим машины на карте
     {
         StopCoroutine("TrainPull");
         StopCoroutine("f_TimeLeft");
+        CancelInvoke("f_CloseWin");
+        mh_win.SetActive(false);
+        mh_lose.SetActive(false);
         f_ClearBusyCar(ref ml_carsBusyForward);
         f_ClearBusyCar(ref ml_carsBusyBack);
     }

@@ -114,6 +114,14 @@ public class C_GameTests
 		_game.f_Wait(31);
 		Assert.Empty(f_Lane(_game, "ml_carsBusyForward").Concat(f_Lane(_game, "ml_carsBusyBack")));
 		Assert.DoesNotContain("LOSE", _game.f_Screen());
+
+		_game.f_Command(c_tapIcon1);
+		f_NoTrainsOpen(_game);
+		Assert.True(f_Until(_game, () => _game.f_Screen().Contains("WIN"), 20));
+		Assert.StartsWith("MENU | camera x 0.00 | barriers", _game.f_Command("back"));
+		_game.f_Command(c_tapIcon1);
+		Assert.StartsWith("LEVEL 1 | cars left 3 | time left 26 | barriers", _game.f_Command("wait 3"));
+		_game.f_Command("back");
 		_game.f_Command("back");
 		Assert.True(Engine.m_quit);
 	}
