@@ -154,7 +154,7 @@ public class C_Menu : MonoBehaviour {
             }
             else
             {
-                    Zadergka();
+                    f_ShowInterstitial();
             }
         }
                 
@@ -180,7 +180,7 @@ public class C_Menu : MonoBehaviour {
 
     #region Задержка
     
-    private void Zadergka()
+    private void f_ShowInterstitial()
     {
         C_StartGoogle.f_InterStart();
     }
