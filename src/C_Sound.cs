@@ -11,7 +11,7 @@ public class C_Sound : MonoBehaviour {
     public bool m_SoundEnable;
     public AudioSource mh_bell, mh_Crash, mh_action, mh_menu;
     public List<AudioClip> ml_AudioCrush = new List<AudioClip>(), ml_AudioAction = new List<AudioClip>();
-    private int m_KvoBell;
+    private int m_countBell;
     private List<AudioSource> ml_Audio = new List<AudioSource>();
 
     // Use this for initialization
@@ -21,7 +21,7 @@ public class C_Sound : MonoBehaviour {
         m_SoundEnable = true;
     }
     void Start () {
-        m_KvoBell = 0;
+        m_countBell = 0;
     }
 	
 	// Update is called once per frame
@@ -62,15 +62,15 @@ public class C_Sound : MonoBehaviour {
             if (_playstop)
             {
                 mh_bell.Play();
-                m_KvoBell += 2;
+                m_countBell += 2;
             }
             else
             {
-                m_KvoBell--;
-                if (m_KvoBell <= 0)
+                m_countBell--;
+                if (m_countBell <= 0)
                 {
                     mh_bell.Stop();
-                    m_KvoBell = 0;
+                    m_countBell = 0;
                 }
             }
         }
@@ -79,7 +79,7 @@ public class C_Sound : MonoBehaviour {
     public void f_StopBell()
     {
         mh_bell.Stop();
-        m_KvoBell = 0;
+        m_countBell = 0;
     }
 
     /// <summary>
