@@ -73,7 +73,7 @@ public class C_Cars : MonoBehaviour {
         {
             ml_cars.Add(ml_carsList[i]);
         }
-        StartCoroutine("TrainPull");
+        StartCoroutine("CarPull");
         // Timer digits are blanked first; a zero time limit means no countdown runs and the blanks
         // stay.
         ml_Time[0].sprite = null;
@@ -124,7 +124,7 @@ public class C_Cars : MonoBehaviour {
         //для проигрыша
         if (_carhit && !mh_win.activeSelf && !mh_lose.activeSelf)
         {
-            StopCoroutine("TrainPull");
+            StopCoroutine("CarPull");
             StopCoroutine("f_TimeLeft");
             mh_lose.SetActive(true);
             C_Sound.instance.f_PlayAction(2);
@@ -140,7 +140,7 @@ public class C_Cars : MonoBehaviour {
                 mc_menu.m_CurrentLevel++;
                 PlayerPrefs.SetInt("level", mc_menu.m_CurrentLevel);
             }
-            StopCoroutine("TrainPull");
+            StopCoroutine("CarPull");
             StopCoroutine("f_TimeLeft");
             C_Sound.instance.f_PlayAction(1);
             mh_win.SetActive(true);
@@ -161,7 +161,7 @@ public class C_Cars : MonoBehaviour {
     /// Releases a car at a random 0.89–6.1 s interval, trying the chosen direction first and the
     /// other if that lane already holds three cars; if both are full nothing is released this turn.
     /// </summary>
-    IEnumerator TrainPull()
+    IEnumerator CarPull()
     {
         m_intervalCur = 0;
         float _step = GetStepTimeInterval();
@@ -313,7 +313,7 @@ public class C_Cars : MonoBehaviour {
     /// </summary>
     public void f_GoMenu() //перед входом в меню чистим машины на карте
     {
-        StopCoroutine("TrainPull");
+        StopCoroutine("CarPull");
         StopCoroutine("f_TimeLeft");
         CancelInvoke("f_CloseWin");
         mh_win.SetActive(false);

@@ -131,7 +131,7 @@ public class C_GameTests
 	{
 		C_Example _game = f_Start();
 		_game.f_Command(c_tapIcon1);
-		_game.mc_cars.StopCoroutine("TrainPull");
+		_game.mc_cars.StopCoroutine("CarPull");
 		Assert.Contains("barriers moveUp close", _game.f_Command(c_tapBarrier1));
 		Assert.Contains("barriers open close", _game.f_Command("wait 2"));
 		_game.f_Command(c_tapBarrier1);
