@@ -60,8 +60,8 @@ public class C_Car : C_Object
 	private Vector3  m_forwardMoving;
 	private int      m_nextlevel;
 	/// <summary>
-	/// The index is stored in the object name, and Pull2 reads it back with int.Parse, so the name
-	/// must stay numeric.
+	/// The index is stored in the object name, and f_PullNextCar reads it back with int.Parse, so
+	/// the name must stay numeric.
 	/// </summary>
 	public C_Car f_Pull(int _indexCarCreate, TrainPointStart _trainPointStart, Vector3 _forwardMoving)
 	{
@@ -85,14 +85,14 @@ public class C_Car : C_Object
 		return this;
 	}
 
-	public bool f_Pull2() {
+	public bool f_PullAgain() {
 		s_isMoving = true;
 		m_isHit = false;
-		Invoke("Pull2", 1.05f);
+		Invoke("f_PullNextCar", 1.05f);
 		return true;
 	}
 
-	void Pull2() {
+	void f_PullNextCar() {
 		mc_cars.f_MovingCar(m_forwardMoving, int.Parse(gameObject.name));
 	}
 

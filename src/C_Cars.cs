@@ -224,7 +224,7 @@ public class C_Cars : MonoBehaviour {
     }
 
     /// <summary>
-    /// Finds the car with the given spawn number in its lane list and calls f_Pull2 on the one
+    /// Finds the car with the given spawn number in its lane list and calls f_PullAgain on the one
     /// right after it, i.e. the next car queued behind; nothing happens if it is last or not found.
     /// </summary>
     public void f_MovingCar(Vector3 _forward, int _indexCarCreate) //движение машины
@@ -244,7 +244,7 @@ public class C_Cars : MonoBehaviour {
                 }
                 else
                 {
-                    ml_carsBusyForward[i].f_Pull2();
+                    ml_carsBusyForward[i].f_PullAgain();
                     break;
                 }
             }
@@ -262,7 +262,7 @@ public class C_Cars : MonoBehaviour {
                 }
                 else
                 {
-                    ml_carsBusyBack[i].f_Pull2();
+                    ml_carsBusyBack[i].f_PullAgain();
                     break;
                 }
             }
