@@ -122,10 +122,8 @@ public class C_Car : C_Object
 				m_isHit = true;
 				m_isMoving = false;
 
-				C_Train m_train = collisionInfo.GetComponent<C_Train>();				
-
 				StopCoroutine("f_HitCar");
-				StartCoroutine("f_HitCar", m_train);
+				StartCoroutine("f_HitCar", collisionInfo.GetComponent<C_Train>());
 				C_Sound.instance.f_PlayCrush();
 			}
 
@@ -133,28 +131,28 @@ public class C_Car : C_Object
 	}
 
 	/// <summary>
-	/// For about one second the car spins 5 degrees and slides m_train.m_speed per frame, away from
+	/// For about one second the car spins 5 degrees and slides _train.m_speed per frame, away from
 	/// the train's end side. It is then parked and handed back to C_Cars.
 	/// </summary>
-	IEnumerator f_HitCar(C_Train m_train)
+	IEnumerator f_HitCar(C_Train _train)
 	{
 		float dTime = 0;
 		while(dTime < 1.0f)
 		{
 			dTime += Time.deltaTime;
 
-			if(m_train.m_posEnd.x - m_forward.position.x > 0)
+			if(_train.m_posEnd.x - m_forward.position.x > 0)
 			{
 				//Left
 				if(m_trainPointStart.f_GetPointEnd().z - m_forward.position.z > 0)
 				{
 					m_forward.Rotate(0,0,5);
-					m_forward.position = new Vector3(m_forward.position.x+m_train.m_speed, m_forward.position.y, m_forward.position.z);
+					m_forward.position = new Vector3(m_forward.position.x+_train.m_speed, m_forward.position.y, m_forward.position.z);
 				}
 				else
 				{				
 					m_forward.Rotate(0,0,-5);
-					m_forward.position = new Vector3(m_forward.position.x+m_train.m_speed, m_forward.position.y, m_forward.position.z);
+					m_forward.position = new Vector3(m_forward.position.x+_train.m_speed, m_forward.position.y, m_forward.position.z);
 				}
 			}
 			else
@@ -163,12 +161,12 @@ public class C_Car : C_Object
 				if(m_trainPointStart.f_GetPointEnd().z - m_forward.position.z > 0)
 				{
 					m_forward.Rotate(0,0,-5);
-					m_forward.position = new Vector3(m_forward.position.x-m_train.m_speed, m_forward.position.y, m_forward.position.z);
+					m_forward.position = new Vector3(m_forward.position.x-_train.m_speed, m_forward.position.y, m_forward.position.z);
 				}
 				else
 				{
 					m_forward.Rotate(0,0,5);
-					m_forward.position = new Vector3(m_forward.position.x-m_train.m_speed, m_forward.position.y, m_forward.position.z);
+					m_forward.position = new Vector3(m_forward.position.x-_train.m_speed, m_forward.position.y, m_forward.position.z);
 				}
 			}
 

@@ -36,12 +36,12 @@ public class C_CarBox : MonoBehaviour {
 
 		if(collisionInfo.CompareTag("barrier"))
 		{
-			C_Barrier m_barier = collisionInfo.GetComponent<C_Barrier>();
-			if(m_barier != null)
+			C_Barrier _barrier = collisionInfo.GetComponent<C_Barrier>();
+			if(_barrier != null)
 			{
 				// moveDown counts as closed, so a car does not drive into a bar that is still
 				// lowering.
-				if(m_barier.me_barrierStatus == C_Enums.BarrierStatus.close || m_barier.me_barrierStatus == C_Enums.BarrierStatus.moveDown)
+				if(_barrier.me_barrierStatus == C_Enums.BarrierStatus.close || _barrier.me_barrierStatus == C_Enums.BarrierStatus.moveDown)
 				{
 					mc_car.s_isMoving = false;
 				}
@@ -56,11 +56,11 @@ public class C_CarBox : MonoBehaviour {
 	{
 		if(collisionInfo.CompareTag("barrier"))
 		{
-			C_Barrier m_barier = collisionInfo.GetComponent<C_Barrier>();
+			C_Barrier _barrier = collisionInfo.GetComponent<C_Barrier>();
 
-			if(m_barier != null)
+			if(_barrier != null)
 			{
-				if(m_barier.me_barrierStatus == C_Enums.BarrierStatus.open)
+				if(_barrier.me_barrierStatus == C_Enums.BarrierStatus.open)
 				{
 					mc_car.s_isMoving = true;
 				}
@@ -81,11 +81,11 @@ public class C_CarBox : MonoBehaviour {
 		}
 		if(collisionInfo.CompareTag("barrier"))
 		{
-			C_Barrier m_barier = collisionInfo.GetComponent<C_Barrier>();
+			C_Barrier _barrier = collisionInfo.GetComponent<C_Barrier>();
 
-			if(m_barier != null)
+			if(_barrier != null)
 			{
-				if(m_barier.me_barrierStatus == C_Enums.BarrierStatus.open)
+				if(_barrier.me_barrierStatus == C_Enums.BarrierStatus.open)
 				{
 					mc_car.s_isMoving = true;
 				}
