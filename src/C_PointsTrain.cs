@@ -23,12 +23,12 @@ public class C_PointsTrain : MonoBehaviour {
     /// </summary>
     void OnTriggerEnter(Collider collisionInfo) //след точка
     {
-        if (collisionInfo.collider.CompareTag("train"))
+        if (collisionInfo.CompareTag("train"))
         {
-            if (!collisionInfo.collider.GetComponent<C_Train>().s_isArrowStart)
+            if (!collisionInfo.GetComponent<C_Train>().s_isArrowStart)
             {
                 mc_arrow.f_Pull();
-                collisionInfo.collider.GetComponent<C_Train>().s_isArrowStart = true;
+                collisionInfo.GetComponent<C_Train>().s_isArrowStart = true;
             }
         }
     }
