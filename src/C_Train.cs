@@ -61,7 +61,7 @@ public class C_Train : C_Object {
     {
         m_isArrowStart = false;
         m_trainPointStart = _trainPointStart;
-        m_forward.position = new Vector3(m_trainPointStart.f_GetPointStart().x, m_trainPointStart.f_GetPointStart().y, m_trainPointStart.f_GetPointStart().z);
+        m_forward.position = m_trainPointStart.f_GetPointStart();
         // Faces the train toward its end point by the sign of the end x.
         if (m_trainPointStart.f_GetPointEnd().x < 0)
         {
